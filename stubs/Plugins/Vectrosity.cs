@@ -1,0 +1,4 @@
+// Replacement for Vectrosity: the scripts call nothing in it.
+namespace Vectrosity
+{
+}
