@@ -741,3 +741,37 @@ public class ColorItem : MonoBehaviour
     }
 }
 #pragma warning restore 0649
+
+/// <summary>
+/// 主界面
+/// </summary>
+public class WindowMain : BaseWindow
+{
+    public static WindowMain Instance;
+
+    /// <summary> The channel that a chosen product goes to. </summary>
+    public int _curChannelIndex;
+    public UIToggle ColectToggle;
+
+    /// <summary> True until the product list is first filled. </summary>
+    public bool IsFirst { get; set; }
+    public GoodsCommonItemModel CurProduct { get; set; }
+    public ProductItem CurProToggle { get; set; }
+    public bool IsPreview { get; private set; }
+
+    protected override void SetWindowID()
+    {
+        ID = WindowID.WindowID_Main;
+    }
+
+    protected override void InitWindowOnAwake()
+    {
+        Instance = this;
+        IsFirst = true;
+    }
+
+    public void OnPreviewToggleChange(bool isPreview)
+    {
+        IsPreview = isPreview;
+    }
+}
