@@ -123,6 +123,7 @@ public class Tests
         Start(RuntimePlatform.LinuxPlayer);
         Assert.Equal("demo", Input("Account_Input").value);
         Assert.Null(Input("Password_Input").value);
+        Assert.Null(LoginInfo.Read().Password);
         Assert.False(Find("Remember_Toggle").GetComponent<UIToggle>().value);
     }
 
