@@ -37,13 +37,13 @@ public static class Program
         for (int i = 0; i < parent.childCount; i++)
         {
             GameObject go = parent.GetChild(i).gameObject;
+            if (!go.activeSelf)
+                continue;
             UILabel label = go.GetComponent<UILabel>();
             UIInput input = go.GetComponent<UIInput>();
             UIToggle toggle = go.GetComponent<UIToggle>();
             UISprite sprite = go.GetComponent<UISprite>();
             Vector3 at = go.transform.localPosition;
-            if (!go.activeSelf)
-                continue;
             Console.WriteLine(indent + go.name
                 + (label != null && label.text != null ? " \"" + label.text + "\"" : string.Empty)
                 + (input != null ? " [" + input.value + "]" + (input.isSelected ? " selected" : string.Empty) : string.Empty)

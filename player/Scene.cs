@@ -74,8 +74,7 @@ public static class Scene
 
     public static GameObject Find(string name)
     {
-        Transform found = GameUtility.FindChild(Global.UIRoot, name);
-        return found != null ? found.gameObject : null;
+        return GameUtility.FindChild(Global.UIRoot.transform, name);
     }
 
     public static void Click(GameObject go, int touchID = -1)

@@ -59,7 +59,7 @@ public static class StoreServer
 
     static object Reply(string route, NameValueCollection form)
     {
-        Account account = _accounts.Find(a => a.account == form["account"] && a.password == form["password"]);
+        Account account = route == "login" ? _accounts.Find(a => a.account == form["account"] && a.password == form["password"]) : null;
         if (route == "login" && account != null)
         {
             string token = Guid.NewGuid().ToString("N");
