@@ -309,12 +309,13 @@ public class ProductItem : MonoBehaviour
             }
         }
 
-        // A rebuilt item that holds the current product shows its border again, unless the current
-        // toggle is already on.
+        // A rebuilt item that holds the current product becomes the current toggle and shows its
+        // border again.
         if (WindowMain.Instance.CurProduct == product)
         {
-            if (!WindowMain.Instance.CurProToggle.Value)
+            if (WindowMain.Instance.CurProToggle != this)
             {
+                WindowMain.Instance.CurProToggle = this;
                 TurnOn();
                 _value = true;
             }

@@ -338,6 +338,12 @@ public class Tests
         Assert.True(Border(second));
         Assert.False(Border(first));
         Assert.Same(second, WindowMain.Instance.CurProToggle);
+
+        // The list is rebuilt: the item that holds the current product takes the border.
+        ProductItem rebuilt = Item("square.png", 0);
+        rebuilt.SetProtuct(WindowMain.Instance.CurProduct, 0);
+        Assert.True(Border(rebuilt));
+        Assert.Same(rebuilt, WindowMain.Instance.CurProToggle);
     }
 
     [Fact]
