@@ -259,11 +259,11 @@ public class ProductItem : MonoBehaviour
         restriction = Restriction.Horizontal;
     }
 
-    public void SetProtuct(GoodsCommonItemModel product, int index)
+    public void SetProduct(GoodsCommonItemModel product, int index)
     {
         _product = product;
         _nameLabel.text = product.goods_name;
-        GameUtility.LabelWarp(_nameLabel, _nameLabel.text, null);
+        GameUtility.LabelWrap(_nameLabel, _nameLabel.text, null);
 
         _productTexture.mainTexture = Global.Thumbnail;
         product.GetThumbnail(tex =>

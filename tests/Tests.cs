@@ -91,7 +91,7 @@ public class Tests
     static ProductItem Item(string thumb, int index)
     {
         ProductItem item = NGUITools.AddChild(Find("Grid"), Resources.Load<GameObject>("Items/ProductItem")).GetComponent<ProductItem>();
-        item.SetProtuct(new GoodsCommonItemModel { goods_name = "Tile " + thumb, goods_thumb = "thumbs/" + thumb }, index);
+        item.SetProduct(new GoodsCommonItemModel { goods_name = "Tile " + thumb, goods_thumb = "thumbs/" + thumb }, index);
         Scene.Run();
         return item;
     }
@@ -341,7 +341,7 @@ public class Tests
 
         // The list is rebuilt: the item that holds the current product takes the border.
         ProductItem rebuilt = Item("square.png", 0);
-        rebuilt.SetProtuct(WindowMain.Instance.CurProduct, 0);
+        rebuilt.SetProduct(WindowMain.Instance.CurProduct, 0);
         Assert.True(Border(rebuilt));
         Assert.Same(rebuilt, WindowMain.Instance.CurProToggle);
     }

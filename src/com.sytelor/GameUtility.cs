@@ -34,7 +34,7 @@ namespace com.sytelor
         }
 
         /// <summary> Cuts the text to width / fontSize characters, ending in ending or "...". </summary>
-        public static void LabelWarp(UILabel label, string text, string ending)
+        public static void LabelWrap(UILabel label, string text, string ending)
         {
             if (ending == null)
                 ending = "...";
