@@ -16,6 +16,6 @@ public class GameStart : MonoBehaviour
 
     void Start()
     {
-        WindowManager.Instance.CreatWindow(WindowID.WindowID_Login);
+        WindowManager.Instance.CreateWindow(WindowID.WindowID_Login);
     }
 }

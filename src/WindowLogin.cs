@@ -192,12 +192,12 @@ public class WindowLogin : BaseWindow
                         {
                             // With a poster the loading popup stays open here and the ad window is
                             // opened instead.
-                            WindowManager.Instance.CreatWindow(WindowID.WindowID_Ad);
+                            WindowManager.Instance.CreateWindow(WindowID.WindowID_Ad);
                         }
                         else
                         {
                             PopupsManager.Close();
-                            CoroutineManager.Excute(UnLoadBackScene());
+                            CoroutineManager.Execute(UnLoadBackScene());
                         }
                     }
                     else
@@ -229,7 +229,7 @@ public class WindowLogin : BaseWindow
     /// </summary>
     IEnumerator UnLoadBackScene()
     {
-        WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+        WindowManager.Instance.CreateWindow(WindowID.WindowID_Home);
         AsyncOperation operation = UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(3);
         yield return operation;
         if (operation.isDone)
@@ -246,7 +246,7 @@ public class WindowLogin : BaseWindow
     {
         WindowManager.Instance.HideWindow(WindowID.WindowID_Login, () =>
         {
-            WindowManager.Instance.CreatWindow(WindowID.WindowID_VR);
+            WindowManager.Instance.CreateWindow(WindowID.WindowID_VR);
             // LastWindow is set after the VR window is created, so the VR window can return to
             // this hidden login window.
             WindowVR.Instance.LastWindow = this;

@@ -368,7 +368,7 @@ public class ProductItem : MonoBehaviour
     }
     void OnDetailButtonClick(WindowWidget eventObj)
     {
-        WindowManager.Instance.CreatWindow(WindowID.WindowID_Product);
+        WindowManager.Instance.CreateWindow(WindowID.WindowID_Product);
         WindowProduct.Instance.Product = _product;
         WindowProduct.Instance.isMain = true;
         if (WindowMain.Instance.ColectToggle.value)

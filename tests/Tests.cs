@@ -83,7 +83,7 @@ public class Tests
 
     static void OpenMain()
     {
-        WindowManager.Instance.CreatWindow(WindowID.WindowID_Main);
+        WindowManager.Instance.CreateWindow(WindowID.WindowID_Main);
         Scene.Run();
     }
 

@@ -12,7 +12,7 @@ namespace UIFrameWork
 
         private Dictionary<WindowID, GameObject> _windows = new Dictionary<WindowID, GameObject>();
 
-        public void CreatWindow(WindowID id)
+        public void CreateWindow(WindowID id)
         {
             GameObject window = Find(id);
             if (window == null)

@@ -8,7 +8,7 @@ namespace com.sytelor
     {
         private static CoroutineManager _instance;
 
-        public static void Excute(IEnumerator routine)
+        public static void Execute(IEnumerator routine)
         {
             if (_instance == null)
                 _instance = new GameObject("CoroutineManager").AddComponent<CoroutineManager>();

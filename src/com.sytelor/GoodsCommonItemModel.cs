@@ -18,7 +18,7 @@ namespace com.sytelor
                 callback(_thumbnail);
                 return;
             }
-            CoroutineManager.Excute(ModelManager.Wait(ModelManager.Client.GetByteArrayAsync(AppConfig.ServerUrl + goods_thumb), bytes =>
+            CoroutineManager.Execute(ModelManager.Wait(ModelManager.Client.GetByteArrayAsync(AppConfig.ServerUrl + goods_thumb), bytes =>
             {
                 if (bytes != null)
                 {

@@ -37,7 +37,7 @@ namespace com.sytelor
         /// <summary> The key is true only for errcode 0; with no answer the model is empty. </summary>
         internal static void Post<T>(string route, Dictionary<string, string> form, Action<KeyValuePair<bool, T>> callback) where T : Model, new()
         {
-            CoroutineManager.Excute(Wait(PostAsync(route, form), json =>
+            CoroutineManager.Execute(Wait(PostAsync(route, form), json =>
             {
                 T model = json == null ? null : JsonConvert.DeserializeObject<T>(json);
                 callback(new KeyValuePair<bool, T>(model != null && model.errcode == 0, model ?? new T()));
