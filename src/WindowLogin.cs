@@ -270,7 +270,7 @@ public class WindowLogin : BaseWindow
             Transform go = GameUtility.FindChild(Global.UIRoot, "ConfirmWithoutTitle");
             MessageBox messageBox = go.GetComponent<MessageBox>();
 
-            messageBox._SetBackgroundWidth = 500;
+            messageBox.BackgroundWidth = 500;
         }
     }
 

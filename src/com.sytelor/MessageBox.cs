@@ -9,7 +9,7 @@ namespace com.sytelor
     {
         private Action _callback;
 
-        public int _SetBackgroundWidth
+        public int BackgroundWidth
         {
             set { GetComponent<UISprite>().width = value; }
         }
