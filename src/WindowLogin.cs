@@ -284,11 +284,9 @@ public class WindowLogin : BaseWindow
     void OnGetFreeTrialButtonClick(WindowWidget eventObj)
     {
         string phoneNum = _phoneInput.value;
-        string toastTxtCN = string.Empty;
         if (string.IsNullOrEmpty(phoneNum))
         {
-            toastTxtCN = Configuration.Prompts[PromptID.EmptyPhone];
-            PopupsManager.ShowToastShortTime(toastTxtCN);
+            PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.EmptyPhone]);
             return;
         }
         else
@@ -299,8 +297,7 @@ public class WindowLogin : BaseWindow
             Regex regPhone = new Regex("^[1][3-8][0-9]{9}$");
             if (!regEx.IsMatch(phoneNum) || phoneNum.Length != 11 || !regPhone.IsMatch(phoneNum))
             {
-                toastTxtCN = Configuration.Prompts[PromptID.InvalidPhoneFormat];
-                PopupsManager.ShowToastShortTime(toastTxtCN);
+                PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.InvalidPhoneFormat]);
                 return;
             }
 
